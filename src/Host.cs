@@ -54,7 +54,7 @@ namespace Welsavio
 
     private void newCredentialsButton_Click(Object sender, EventArgs e)
     {
-      //Create an instence of the Credentials Editor, not in Edit mode
+      //Create an instance of the Credentials Editor, not in Edit mode
       Credentials myCredentials = new Credentials(null, _guiXmlPath);
 
       //Check the user actually saved an entry
