@@ -312,7 +312,7 @@ namespace Welsavio
     private bool ValidateForm()
     {
       //clear the ErrorProvider
-      ep.Dispose();
+      ep.Clear();
 
       //Check a host has been selected
       if (hostComboBox.SelectedIndex == -1)

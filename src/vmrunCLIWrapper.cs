@@ -60,7 +60,8 @@ namespace Welsavio
 		
 		/// <summary>
 		/// Runs vmrun and waits for it at most timeoutSeconds. The output lines of vmrun, or the
-		/// reason it could not run, come back in output; true only when vmrun returned 0.
+		/// reason it could not run, come back in output; true only when vmrun returned 0. When the
+		/// calling thread is aborted, vmrun is stopped as well.
 		/// </summary>
 		public bool ExecuteCommand(int timeoutSeconds, out ArrayList output, out int returnCode)
 		{
@@ -103,17 +104,29 @@ namespace Welsavio
 			process.BeginOutputReadLine();
 			process.BeginErrorReadLine();
 			
-			if (!process.WaitForExit(timeoutSeconds * 1000))
+			bool ended = false;
+			try
 			{
-				//vmrun did not end in time
-				try
+				ended = process.WaitForExit(timeoutSeconds * 1000);
+			}
+			finally
+			{
+				//vmrun did not end in time, or the thread waiting for it was aborted: vmrun is stopped too
+				if (!ended)
 				{
-					process.Kill();
+					try
+					{
+						process.Kill();
+					}
+					catch (InvalidOperationException)
+					{
+						//It ended after all
+					}
 				}
-				catch (InvalidOperationException)
-				{
-					//It ended after all
-				}
+			}
+			
+			if (!ended)
+			{
 				process.WaitForExit();
 				
 				lock (lines)

@@ -784,7 +784,7 @@ namespace Welsavio
         private void simulateButton_Click(object sender, System.EventArgs e)
         {
 			//Only allow us to run this command if the thread isn't already running something set it up to execute a command, or it's finished doing so.
-			if(!(executeCommandThread != null && executeCommandThread.ThreadState != System.Threading.ThreadState.Stopped))
+			if(!(executeCommandThread != null && executeCommandThread.IsAlive))
 			{
 				// Only a simulation clears the console first, so a generated script is not mixed
 				// with earlier text. Real runs append to the existing output.
@@ -800,7 +800,7 @@ namespace Welsavio
         private void executeButton_Click(object sender, System.EventArgs e)
         {
 			//Only allow us to run this command if the thread isn't already running something set it up to execute a command, or it's finished doing so.
-			if(!(executeCommandThread != null && executeCommandThread.ThreadState != System.Threading.ThreadState.Stopped))
+			if(!(executeCommandThread != null && executeCommandThread.IsAlive))
 			{				
 				//Initialise the thread used for executing the vmrun process.
 				executeCommandThread = new System.Threading.Thread(new System.Threading.ParameterizedThreadStart(this.ExecuteCommand));
@@ -852,7 +852,7 @@ namespace Welsavio
 							}
 						}
 							
-						if (dynamicParameters.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+						if (this.ShowDialogForm(dynamicParameters) == System.Windows.Forms.DialogResult.OK)
 							commandParameters = String.Format(" {0}", dynamicParameters.ArgumentString);
 						else
 							return;
@@ -1429,14 +1429,11 @@ namespace Welsavio
 				// Each call adds one line ending in "\n".
 				rtb.AppendText(String.Format("{0}\n", text));
 				// The newly appended range is selected so that only it receives the colour and
-				// optional bold.
+				// the bold or regular font.
 				rtb.SelectionStart = lastCharacter;
 				rtb.SelectionLength = rtb.Text.Length - lastCharacter;
 				rtb.SelectionColor = colour;
-				if (bold)
-				{
-					rtb.SelectionFont = new System.Drawing.Font(rtb.Font, System.Drawing.FontStyle.Bold);
-				}
+				rtb.SelectionFont = new System.Drawing.Font(rtb.Font, bold ? System.Drawing.FontStyle.Bold : System.Drawing.FontStyle.Regular);
 				// The caret is then collapsed at the end so the next append does not inherit this
 				// selection.
 				rtb.SelectionStart = rtb.Text.Length;
@@ -1599,6 +1596,19 @@ namespace Welsavio
 			}
 		}
 		
+		private System.Windows.Forms.DialogResult ShowDialogForm(Form form)
+		{
+			//Handle crossthread calls so that the dialog runs its message loop in the main thread, with the Controls it is modal over.
+			if (this.InvokeRequired)
+			{
+				return (System.Windows.Forms.DialogResult)this.Invoke(new ShowDialogFormDelegate(this.ShowDialogForm), new object[] { form });
+			}
+			else
+			{
+				return form.ShowDialog(this);
+			}
+		}
+		
 		private void UpdateGuestStatus()
 		{
 			// This loop never ends by itself. The thread is stopped only by the Abort in
@@ -1614,7 +1624,7 @@ namespace Welsavio
 				// A pass is skipped when the guest list is empty or while a command thread exists
 				// and has not stopped. This keeps the status "list" calls from running alongside a
 				// user command. Skipped passes still push the next update a full interval ahead.
-				if (!(guestListView.Items.Count <= 0 || executeCommandThread != null && executeCommandThread.ThreadState != System.Threading.ThreadState.Stopped))
+				if (!(guestListView.Items.Count <= 0 || executeCommandThread != null && executeCommandThread.IsAlive))
 				{
 				    ArrayList vmrunCallOutput;
 		            int vmrunReturnCode;
@@ -2449,6 +2459,9 @@ namespace Welsavio
 		
 		//Cross Thread Delegate
 		private delegate void SetTabControlSelectedIndexDelegate(ref TabControl tc, int index);
+		
+		//Cross Thread Delegate
+		private delegate System.Windows.Forms.DialogResult ShowDialogFormDelegate(Form form);
 		
 		//Cross Thread Delegate
 		private delegate void UpdateGuestStateImagesDelegate(vmrunGUIXmlWrapper.VMwareGuest[] poweredOnGuests);

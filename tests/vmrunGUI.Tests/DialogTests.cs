@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.IO;
+using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
 
@@ -133,7 +134,16 @@ namespace Welsavio.Tests
 			Assert.True(dialog.Visible);
 			Assert.Empty(new vmrunGUIXmlWrapper(folder.XmlPath).GetGuestsFromHost("ws01"));
 
+			//Each Save shows only the error of the check that fails now
+			ErrorProvider errors = (ErrorProvider)typeof(Guest).GetField("ep", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog);
+			Assert.NotEqual("", errors.GetError(TestFolder.Find<ComboBox>(dialog, "vmxComboBox")));
 			TestFolder.Find<ComboBox>(dialog, "vmxComboBox").Text = "/vms/Web01/Web01.vmx";
+			TestFolder.Find<TextBox>(dialog, "nameTextBox").Text = "";
+			TestFolder.Find<Button>(dialog, "addButton").PerformClick();
+			Assert.Equal("", errors.GetError(TestFolder.Find<ComboBox>(dialog, "vmxComboBox")));
+			Assert.NotEqual("", errors.GetError(TestFolder.Find<TextBox>(dialog, "nameTextBox")));
+
+			TestFolder.Find<TextBox>(dialog, "nameTextBox").Text = "Web01";
 			TestFolder.Find<Button>(dialog, "addButton").PerformClick();
 			Assert.Equal(DialogResult.OK, dialog.DialogResult);
 			Assert.Equal("Guest Admin", new vmrunGUIXmlWrapper(folder.XmlPath).GetGuestChildNodeInnerText("/vms/Web01/Web01.vmx", "ws01", "credentials"));

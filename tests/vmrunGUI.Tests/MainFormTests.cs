@@ -1,6 +1,8 @@
 using System;
 using System.Collections;
+using System.Diagnostics;
 using System.Drawing;
+using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
@@ -161,12 +163,82 @@ namespace Welsavio.Tests
 			Assert.Contains(String.Format("\"{0}\" -T ws -u root -p %HOST_PASSWORD% list", TestFolder.StubPath), console.Text);
 			Assert.DoesNotContain("hostpw", console.Text);
 			Assert.Equal(Color.Green, ColourOf(console, "Total running VMs"));
+			Assert.False(console.SelectionFont.Bold);
 
 			//Pause of a guest that is not running fails
 			Choose("Power Commands", "pause");
 			Find<Button>("executeButton").PerformClick();
 			TestFolder.WaitFor(() => console.Text.Contains("Error:") && console.Text.LastIndexOf("vmrunGUI complete") > console.Text.IndexOf("Error:"));
 			Assert.Equal(Color.Red, ColourOf(console, "Error:"));
+		}
+
+
+		[Fact]
+		public void ExecuteAsksForParametersOnTheFormsThread()
+		{
+			Show();
+			Row("Web01").Checked = true;
+			Choose("Snapshot Commands", "snapshot");
+
+			//Answers the dialog once it is shown on this thread, where the user's typing reaches it
+			Timer answer = new Timer();
+			answer.Interval = 100;
+			answer.Tick += delegate
+			{
+				foreach (Form open in Application.OpenForms)
+					if (open is DynamicParameters && !open.InvokeRequired)
+					{
+						answer.Stop();
+						TestFolder.Find<TextBox>(open, "dynamicControl1").Text = "Before upgrade";
+						TestFolder.Find<Button>(open, "okButton").PerformClick();
+						return;
+					}
+			};
+			answer.Start();
+			Find<Button>("executeButton").PerformClick();
+			RichTextBox console = Find<RichTextBox>("consoleRichTextBox");
+			TestFolder.WaitFor(() => console.Text.Contains("vmrunGUI complete"));
+			Assert.Contains(String.Format("snapshot \"{0}\" \"Before upgrade\"", web01), console.Text);
+		}
+
+
+		[Fact]
+		public void AbortStopsvmrunAndExecuteRunsAgain()
+		{
+			//A vmrun that waits three seconds before it does the command
+			string slow = Path.Combine(Path.GetDirectoryName(TestFolder.StubPath), "slow vmrun.exe");
+			File.WriteAllText(slow, String.Format("#!/bin/sh\nsleep 3\nexec mono \"{0}\" \"$@\"\n", TestFolder.StubPath));
+			Process.Start("chmod", String.Format("+x \"{0}\"", slow)).WaitForExit();
+			ArrayList output;
+			int rc;
+			new vmrunCLIWrapper(TestFolder.StubPath, "ws", "", null, null, null, null, String.Format("start \"{0}\"", web01)).ExecuteCommand(30, out output, out rc);
+			vmrunGUIXmlWrapper store = new vmrunGUIXmlWrapper(folder.XmlPath);
+			store.SetvmrunPath(slow);
+			store.SaveXml();
+
+			Show();
+			Row("Web01").Checked = true;
+			Choose("Power Commands", "pause");
+			Find<Button>("executeButton").PerformClick();
+			RichTextBox console = Find<RichTextBox>("consoleRichTextBox");
+			TestFolder.WaitFor(() => console.Text.Contains("pause"));
+			Wait(1);
+			Find<Button>("abortButton").PerformClick();
+
+			//Had vmrun gone on, Web01 would be paused by now
+			Wait(4);
+			Assert.False(new vmrunCLIWrapper(TestFolder.StubPath, "ws", "", null, null, null, null, String.Format("unpause \"{0}\"", web01)).ExecuteCommand(30, out output, out rc));
+
+			Choose("General Commands", "list");
+			Find<Button>("executeButton").PerformClick();
+			TestFolder.WaitFor(() => console.Text.Contains("vmrunGUI complete"));
+		}
+
+
+		private void Wait(int seconds)
+		{
+			DateTime end = DateTime.Now.AddSeconds(seconds);
+			TestFolder.WaitFor(() => DateTime.Now > end);
 		}
 
 
