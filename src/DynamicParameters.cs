@@ -269,7 +269,8 @@ namespace Welsavio
             // always holds the XML written there.
             xD.LoadXml(((Control)sender).Tag.ToString());
 
-            tt = new ToolTip();
+            if (components == null) { components = new System.ComponentModel.Container(); }
+            tt = new ToolTip(components);
             tt.RemoveAll();
 
             tt.ToolTipTitle = xD.SelectSingleNode("command/name").InnerText;

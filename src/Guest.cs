@@ -12,7 +12,6 @@ namespace Welsavio
   public class Guest : Form
   {
     private BackgroundWorker listGuestThread;
-    private ArrayList guests;
     private ComboBox hostComboBox;
     private Label label1;
     private Button canButton;
@@ -31,7 +30,6 @@ namespace Welsavio
     private string _vmxPath = null;
     private string _hostName = null;
     private string _vmrunPath = null;
-    private bool listVMReturn = false;
     private ErrorProvider ep = new ErrorProvider();
 
     private System.ComponentModel.IContainer components = null;
@@ -74,6 +72,9 @@ namespace Welsavio
         //Select the newly created item
         credentialsComboBox.Text = myCredentials.CredentialsName;
       }
+
+      //A dialog shown with ShowDialog is not disposed when it closes
+      myCredentials.Dispose();
     }
 
 
@@ -132,8 +133,8 @@ namespace Welsavio
     {
       if (listGuestThread != null)
       {
-        // Cancelling only sets a flag, and DoWork never checks it. An earlier worker can still
-        // finish and write into the shared guests list and listVMReturn.
+        // Cancelling only sets a flag, and DoWork never checks it. An earlier worker still runs
+        // to its end, but RunWorkerCompleted drops its results.
         listGuestThread.CancelAsync();
       }
 
@@ -143,20 +144,34 @@ namespace Welsavio
       listGuestThread.WorkerSupportsCancellation = true;
       listGuestThread.RunWorkerAsync();
 
-      // The list is cleared on the UI thread, which can happen before the new worker adds its
-      // results. Items from a still-running earlier worker may still arrive afterwards.
+      // The list is cleared on the UI thread, before the new worker's results are added.
       this.vmxComboBox.Items.Clear();
     }
 
 
     /// <summary>
-    /// This runs after DoWork and reads the guests list and listVMReturn that DoWork set. The combo
-    /// box was already cleared when the host changed.
+    /// This runs after DoWork and reads the guests list that DoWork handed on when vmrun succeeded.
+    /// The combo box was already cleared when the host changed.
     /// </summary>
     private void listGuestThread_RunWorkerCompleted(Object sender, RunWorkerCompletedEventArgs e)
     {
+      //Only the worker of the Host selected now fills the list, while the dialog is still open
+      if (sender != listGuestThread || !this.Visible)
+      {
+        return;
+      }
+
+      //Tell the user why the list stays empty
+      if (e.Error != null)
+      {
+        MessageBox.Show(e.Error.Message, "Could Not List Guests", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+        return;
+      }
+
+      ArrayList guests = (ArrayList)e.Result;
+
       //vmrun puts "Total running VMs: xxxx" at the start of its results which we don't want in our list
-      if (listVMReturn)
+      if (guests != null)
       {
         // The first line of vmrun output is a header, so the list is only filled when at least one
         // line follows it. A result with just the header adds nothing.
@@ -181,11 +196,9 @@ namespace Welsavio
     /// </summary>
     private void listGuestThread_DoWork(Object sender, DoWorkEventArgs e)
     {
-      if (guests != null)
-      {
-        guests.Clear();
-      }
-
+      //Each worker keeps its own results, so an earlier worker can't change them
+      ArrayList guests = null;
+      bool listVMReturn = false;
       string username = null;
       string password = null;
       int rc;
@@ -223,6 +236,9 @@ namespace Welsavio
         //Wait for vmrun to return a reply or timeout after 30 seconds
         listVMReturn = listGuestCLI.ExecuteCommand(30, out guests, out rc);
       }
+
+      //Hand the list on to RunWorkerCompleted, only when vmrun succeeded
+      e.Result = listVMReturn ? guests : null;
     }
 
 

@@ -85,7 +85,7 @@ namespace Welsavio
 
     /// <summary>
     /// The installed version is taken from a file beside vmrun and compared by major, minor and
-    /// build only. This always returns false, even when the installed version is current.
+    /// build only. True only when the installed version is the latest or newer.
     /// </summary>
     public bool CheckLatestVIXAPIInstalled(string vmrunPath)
     {
@@ -120,6 +120,8 @@ namespace Welsavio
 
           VisitVIXLandingPage();
         }
+
+        return (userInstalledVIXVersion >= vixLatestVersion);
       }
       else
       {

@@ -589,10 +589,11 @@ namespace Welsavio
 			// Without this Abort it would keep the process alive after the form closes.
 			updateGuestStatusThread.Abort();
 			
-			// Abort is enabled only while a command run is in progress. Clicking it here stops
-			// that thread and restores the controls before the form goes away.
+			// Abort is enabled only while a command run is in progress. Its Click handler is called
+			// here, as PerformClick does nothing while the Console tab is hidden; it stops that
+			// thread and restores the controls before the form goes away.
 			if (abortButton.Enabled)
-				abortButton.PerformClick();
+				abortButton_Click(abortButton, EventArgs.Empty);
 		}
 		
 		private void abortButton_Click(object sender, System.EventArgs e)
@@ -1012,9 +1013,21 @@ namespace Welsavio
                         this.WriteToRichTextBox(ref consoleRichTextBox, string.Format("vmrunGUI complete ({0}).", System.DateTime.Now.ToString(dateToStringFormat)), outputNormalColour, true);
 				}
 			}
-			catch
+			catch (ThreadAbortException)
 			{
 				// Avoid ThreadAbortException's being shown...
+			}
+			catch (Exception err)
+			{
+				// Show why the run stopped and restore the Controls, as Abort does.
+				nextUpdateGuestStatusTime = DateTime.Now;
+				this.SetTabControlSelectedIndex(ref mainTabControl, 1);
+				this.SetButtonEnableProperty(ref abortButton, false);
+				this.SetButtonEnableProperty(ref saveConsoleButton, true);
+				this.SetButtonEnableProperty(ref clearConsoleButton, true);
+				this.SetTabPageEnableState(ref guestTabPage, true);
+				this.SetTabPageEnableState(ref optionsTabPage, true);
+				this.WriteToRichTextBox(ref consoleRichTextBox, string.Format("vmrunGUI failed: {0}", err.Message), outputFailureColour, true);
 			}
 		}
 		

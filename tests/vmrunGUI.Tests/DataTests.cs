@@ -66,10 +66,13 @@ namespace Welsavio.Tests
 
 
 		[Fact]
-		public void ImplementationDirectoriesAreCheckedInTheGivenFolder()
+		public void VIXVersionAndImplementationDirectoriesAreCheckedInTheGivenFolder()
 		{
 			string folder = new TestFolder().Path;
 			vixInfoWrapper vixInfo = new vixInfoWrapper();
+
+			//The version file beside the stand-in carries the latest version
+			Assert.True(vixInfo.CheckLatestVIXAPIInstalled(TestFolder.StubPath));
 
 			Assert.False(vixInfo.ImplementationDirectoriesExist(Path.Combine(folder, "missing"), false));
 			Assert.False(vixInfo.ImplementationDirectoriesExist(folder, false));

@@ -113,6 +113,23 @@ namespace Welsavio.Tests
 			TestFolder.WaitFor(() => vmxComboBox.Items.Count > 0);
 			Assert.Contains(running, new ArrayList(vmxComboBox.Items).ToArray());
 			dialog.Close();
+
+			//Of two Hosts chosen one after the other, only the last one's Guests are listed, once each, though the first answers later
+			string app = folder.Vmx("App01");
+			new vmrunCLIWrapper(TestFolder.StubPath, "ws", "", null, null, null, null, String.Format("start \"{0}\"", app)).ExecuteCommand(30, out output, out rc);
+			store.SetHost(null, "esx01", "esx", "esx01", "443", "-h https://esx01:443/sdk", "");
+			store.SaveXml();
+			dialog = new Guest(null, null, folder.XmlPath, TestFolder.vmrunScript("slow esx vmrun.exe", "case \"$*\" in *esx*) sleep 3;; esac"));
+			dialog.Show();
+			vmxComboBox = TestFolder.Find<ComboBox>(dialog, "vmxComboBox");
+			TestFolder.Find<ComboBox>(dialog, "hostComboBox").Text = "esx01";
+			TestFolder.Wait(1);
+			TestFolder.Find<ComboBox>(dialog, "hostComboBox").Text = "ws01";
+			TestFolder.WaitFor(() => vmxComboBox.Items.Count > 0);
+			TestFolder.Wait(4);
+			Assert.DoesNotContain("[ds1] App01/App01.vmx", new ArrayList(vmxComboBox.Items).ToArray());
+			Assert.Single(vmxComboBox.Items, app);
+			dialog.Close();
 		}
 
 

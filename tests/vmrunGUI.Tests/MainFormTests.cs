@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using System.Diagnostics;
 using System.Drawing;
 using System.IO;
 using System.Reflection;
@@ -148,6 +147,17 @@ namespace Welsavio.Tests
 			Assert.Contains(String.Format("%VMRUN_PATH% -T ws -u root -p %LAB_ADMIN_PASSWORD% -gu admin -gp %GUEST_ADMIN_PASSWORD% listProcessesInGuest \"{0}\"", web01), lines);
 			Assert.Equal("PAUSE", lines[lines.Length - 1]);
 			Assert.DoesNotContain("pw", console.Text);
+
+			//A run that fails on the way, here on a Guest removed from vmrunGUI.xml since the list was loaded, says why and gives the tabs back
+			vmrunGUIXmlWrapper store = new vmrunGUIXmlWrapper(folder.XmlPath);
+			store.RemoveGuest(web01, "ws01");
+			store.SaveXml();
+			((System.Threading.Thread)typeof(vmrunGUI).GetField("executeCommandThread", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form)).Join();
+			ShowTab(0, 0);
+			Find<Button>("simulateButton").PerformClick();
+			TestFolder.WaitFor(() => console.Text.Contains("vmrunGUI failed"));
+			Assert.True(Find<TabPage>("guestTabPage").Enabled);
+			Assert.False(Find<Button>("abortButton").Enabled);
 		}
 
 
@@ -206,9 +216,7 @@ namespace Welsavio.Tests
 		public void AbortStopsvmrunAndExecuteRunsAgain()
 		{
 			//A vmrun that waits three seconds before it does the command
-			string slow = Path.Combine(Path.GetDirectoryName(TestFolder.StubPath), "slow vmrun.exe");
-			File.WriteAllText(slow, String.Format("#!/bin/sh\nsleep 3\nexec mono \"{0}\" \"$@\"\n", TestFolder.StubPath));
-			Process.Start("chmod", String.Format("+x \"{0}\"", slow)).WaitForExit();
+			string slow = TestFolder.vmrunScript("slow vmrun.exe", "sleep 3");
 			ArrayList output;
 			int rc;
 			new vmrunCLIWrapper(TestFolder.StubPath, "ws", "", null, null, null, null, String.Format("start \"{0}\"", web01)).ExecuteCommand(30, out output, out rc);
@@ -222,23 +230,16 @@ namespace Welsavio.Tests
 			Find<Button>("executeButton").PerformClick();
 			RichTextBox console = Find<RichTextBox>("consoleRichTextBox");
 			TestFolder.WaitFor(() => console.Text.Contains("pause"));
-			Wait(1);
+			TestFolder.Wait(1);
 			Find<Button>("abortButton").PerformClick();
 
 			//Had vmrun gone on, Web01 would be paused by now
-			Wait(4);
+			TestFolder.Wait(4);
 			Assert.False(new vmrunCLIWrapper(TestFolder.StubPath, "ws", "", null, null, null, null, String.Format("unpause \"{0}\"", web01)).ExecuteCommand(30, out output, out rc));
 
 			Choose("General Commands", "list");
 			Find<Button>("executeButton").PerformClick();
 			TestFolder.WaitFor(() => console.Text.Contains("vmrunGUI complete"));
-		}
-
-
-		private void Wait(int seconds)
-		{
-			DateTime end = DateTime.Now.AddSeconds(seconds);
-			TestFolder.WaitFor(() => DateTime.Now > end);
 		}
 
 

@@ -41,6 +41,23 @@ namespace Welsavio.Tests
 		}
 
 
+		//A vmrun beside the stand-in that runs the shell lines first, then the stand-in
+		public static string vmrunScript(string name, string shellLines)
+		{
+			string script = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(StubPath), name);
+			File.WriteAllText(script, String.Format("#!/bin/sh\n{0}\nexec mono \"{1}\" \"$@\"\n", shellLines, StubPath));
+			System.Diagnostics.Process.Start("chmod", String.Format("+x \"{0}\"", script)).WaitForExit();
+			return script;
+		}
+
+
+		public static void Wait(int seconds)
+		{
+			DateTime end = DateTime.Now.AddSeconds(seconds);
+			WaitFor(() => DateTime.Now > end);
+		}
+
+
 		//Pumps the message loop, so that worker threads can Invoke onto the forms, until done
 		public static void WaitFor(Func<bool> done)
 		{
