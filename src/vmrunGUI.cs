@@ -169,14 +169,14 @@ namespace Welsavio
 		private GroupBox groupBox1;
 		private GroupBox groupBox5;
 		private TabControl managedObjectTabControl;
-		private System.Windows.Forms.TabPage managedGuestsTabPage;
+		private System.Windows.Forms.TabPage managedHostsTabPage;
 		private ListView managedHostListView;
 		private ColumnHeader columnHeader1;
 		private ColumnHeader columnHeader2;
 		private System.Windows.Forms.Button removeHostButton;
 		private System.Windows.Forms.Button editHostButton;
 		private System.Windows.Forms.Button addHostButton;
-		private System.Windows.Forms.TabPage managedHostsTabPage;
+		private System.Windows.Forms.TabPage managedGuestsTabPage;
 		private ListView managedGuestListView;
 		private ColumnHeader columnHeader3;
 		private ColumnHeader columnHeader4;
@@ -1282,8 +1282,7 @@ namespace Welsavio
 			else
             {
     			MessageBox.Show("You must specify at least one managed Host before you can add a Guest.", "Missing Host", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
-				// Index 0 is the tab labelled "Hosts", even though its field is named
-				// managedGuestsTabPage.
+				// Index 0 is the Hosts tab, managedHostsTabPage.
 				managedObjectTabControl.SelectedIndex = 0;
             }
         }
@@ -1838,14 +1837,14 @@ namespace Welsavio
 			this.optionsPanel = new System.Windows.Forms.Panel();
 			this.groupBox5 = new System.Windows.Forms.GroupBox();
 			this.managedObjectTabControl = new System.Windows.Forms.TabControl();
-			this.managedGuestsTabPage = new System.Windows.Forms.TabPage();
+			this.managedHostsTabPage = new System.Windows.Forms.TabPage();
 			this.removeHostButton = new System.Windows.Forms.Button();
 			this.editHostButton = new System.Windows.Forms.Button();
 			this.managedHostListView = new System.Windows.Forms.ListView();
 			this.columnHeader1 = new System.Windows.Forms.ColumnHeader();
 			this.columnHeader2 = new System.Windows.Forms.ColumnHeader();
 			this.addHostButton = new System.Windows.Forms.Button();
-			this.managedHostsTabPage = new System.Windows.Forms.TabPage();
+			this.managedGuestsTabPage = new System.Windows.Forms.TabPage();
 			this.removeGuestButton = new System.Windows.Forms.Button();
 			this.editGuestButton = new System.Windows.Forms.Button();
 			this.managedGuestListView = new System.Windows.Forms.ListView();
@@ -1870,8 +1869,8 @@ namespace Welsavio
 			this.optionsPanel.SuspendLayout();
 			this.groupBox5.SuspendLayout();
 			this.managedObjectTabControl.SuspendLayout();
-			this.managedGuestsTabPage.SuspendLayout();
 			this.managedHostsTabPage.SuspendLayout();
+			this.managedGuestsTabPage.SuspendLayout();
 			this.managedCredentialsTabPage.SuspendLayout();
 			this.groupBox1.SuspendLayout();
 			this.SuspendLayout();
@@ -2134,8 +2133,8 @@ namespace Welsavio
             this.managedObjectTabControl.Anchor = ((System.Windows.Forms.AnchorStyles)((((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom)
             | System.Windows.Forms.AnchorStyles.Left)
             | System.Windows.Forms.AnchorStyles.Right)));
-            this.managedObjectTabControl.Controls.Add(this.managedGuestsTabPage);
             this.managedObjectTabControl.Controls.Add(this.managedHostsTabPage);
+            this.managedObjectTabControl.Controls.Add(this.managedGuestsTabPage);
             this.managedObjectTabControl.Controls.Add(this.managedCredentialsTabPage);
             this.managedObjectTabControl.Location = new System.Drawing.Point(16, 22);
             this.managedObjectTabControl.Name = "managedObjectTabControl";
@@ -2143,19 +2142,19 @@ namespace Welsavio
             this.managedObjectTabControl.Size = new System.Drawing.Size(610, 244);
             this.managedObjectTabControl.TabIndex = 0;
             // 
-            // managedGuestsTabPage
+            // managedHostsTabPage
             // 
-            this.managedGuestsTabPage.Controls.Add(this.removeHostButton);
-            this.managedGuestsTabPage.Controls.Add(this.editHostButton);
-            this.managedGuestsTabPage.Controls.Add(this.managedHostListView);
-            this.managedGuestsTabPage.Controls.Add(this.addHostButton);
-            this.managedGuestsTabPage.Location = new System.Drawing.Point(4, 25);
-            this.managedGuestsTabPage.Name = "managedGuestsTabPage";
-            this.managedGuestsTabPage.Padding = new System.Windows.Forms.Padding(3);
-            this.managedGuestsTabPage.Size = new System.Drawing.Size(602, 215);
-            this.managedGuestsTabPage.TabIndex = 0;
-            this.managedGuestsTabPage.Text = "Hosts";
-            this.managedGuestsTabPage.UseVisualStyleBackColor = true;
+            this.managedHostsTabPage.Controls.Add(this.removeHostButton);
+            this.managedHostsTabPage.Controls.Add(this.editHostButton);
+            this.managedHostsTabPage.Controls.Add(this.managedHostListView);
+            this.managedHostsTabPage.Controls.Add(this.addHostButton);
+            this.managedHostsTabPage.Location = new System.Drawing.Point(4, 25);
+            this.managedHostsTabPage.Name = "managedHostsTabPage";
+            this.managedHostsTabPage.Padding = new System.Windows.Forms.Padding(3);
+            this.managedHostsTabPage.Size = new System.Drawing.Size(602, 215);
+            this.managedHostsTabPage.TabIndex = 0;
+            this.managedHostsTabPage.Text = "Hosts";
+            this.managedHostsTabPage.UseVisualStyleBackColor = true;
             // 
             // removeHostButton
             // 
@@ -2219,19 +2218,19 @@ namespace Welsavio
             this.addHostButton.Text = "Add";
             this.addHostButton.UseVisualStyleBackColor = true;
             // 
-            // managedHostsTabPage
+            // managedGuestsTabPage
             // 
-            this.managedHostsTabPage.Controls.Add(this.removeGuestButton);
-            this.managedHostsTabPage.Controls.Add(this.editGuestButton);
-            this.managedHostsTabPage.Controls.Add(this.managedGuestListView);
-            this.managedHostsTabPage.Controls.Add(this.addGuestButton);
-            this.managedHostsTabPage.Location = new System.Drawing.Point(4, 25);
-            this.managedHostsTabPage.Name = "managedHostsTabPage";
-            this.managedHostsTabPage.Padding = new System.Windows.Forms.Padding(3);
-            this.managedHostsTabPage.Size = new System.Drawing.Size(602, 215);
-            this.managedHostsTabPage.TabIndex = 1;
-            this.managedHostsTabPage.Text = "Guests";
-            this.managedHostsTabPage.UseVisualStyleBackColor = true;
+            this.managedGuestsTabPage.Controls.Add(this.removeGuestButton);
+            this.managedGuestsTabPage.Controls.Add(this.editGuestButton);
+            this.managedGuestsTabPage.Controls.Add(this.managedGuestListView);
+            this.managedGuestsTabPage.Controls.Add(this.addGuestButton);
+            this.managedGuestsTabPage.Location = new System.Drawing.Point(4, 25);
+            this.managedGuestsTabPage.Name = "managedGuestsTabPage";
+            this.managedGuestsTabPage.Padding = new System.Windows.Forms.Padding(3);
+            this.managedGuestsTabPage.Size = new System.Drawing.Size(602, 215);
+            this.managedGuestsTabPage.TabIndex = 1;
+            this.managedGuestsTabPage.Text = "Guests";
+            this.managedGuestsTabPage.UseVisualStyleBackColor = true;
             // 
             // removeGuestButton
             // 
@@ -2435,8 +2434,8 @@ namespace Welsavio
             this.optionsPanel.ResumeLayout(false);
             this.groupBox5.ResumeLayout(false);
             this.managedObjectTabControl.ResumeLayout(false);
-            this.managedGuestsTabPage.ResumeLayout(false);
             this.managedHostsTabPage.ResumeLayout(false);
+            this.managedGuestsTabPage.ResumeLayout(false);
             this.managedCredentialsTabPage.ResumeLayout(false);
             this.groupBox1.ResumeLayout(false);
             this.groupBox1.PerformLayout();
