@@ -120,7 +120,7 @@ namespace Welsavio
         if (vmxComboBox.Text.EndsWith(".vmx"))
         {
           //Get the file name of the vmx file
-          nameTextBox.Text = vmxComboBox.Text.Substring(vmxComboBox.Text.LastIndexOfAny(new char[] { Convert.ToChar("\\"), Convert.ToChar("/") }) + 1).Replace(".vmx", String.Empty);
+          nameTextBox.Text = vmxComboBox.Text.Substring(vmxComboBox.Text.LastIndexOfAny(new char[] { '\\', '/' }) + 1).Replace(".vmx", String.Empty);
           
           //Seems I need the following line because the sytem is still registering the text as changing
           descriptionComboBox.Select();

@@ -450,7 +450,7 @@ namespace Welsavio
 					MenuItem hostsMenuItem = rightClickMenu.MenuItems.Add("Hosts");					
 					foreach(string host in xmlWrapper.GetHostsByCredentials(credentials))
 					{	
-						MenuItem hostMenuItem = hostsMenuItem.MenuItems.Add(String.Format("{0}", host));
+						MenuItem hostMenuItem = hostsMenuItem.MenuItems.Add(host);
 						
 						MenuItem editHostMenuItem = hostMenuItem.MenuItems.Add("Edit", new System.EventHandler(this.EditHostClick));
 						editHostMenuItem.Tag = host;
@@ -567,9 +567,9 @@ namespace Welsavio
                         StreamWriter SW = new StreamWriter(saveFileDialog.FileName, false);
 					    // The console's Text is split on "\n" and each piece is written with
 					    // WriteLine, so the .cmd file gets CRLF line ends for cmd.exe.
-					    foreach (string line in consoleRichTextBox.Text.Split(System.Convert.ToChar("\n")))
+					    foreach (string line in consoleRichTextBox.Text.Split('\n'))
 					    {
-					        SW.WriteLine(String.Format("{0}", line));
+					        SW.WriteLine(line);
 					    }
 
 						SW.Close();
@@ -1139,7 +1139,7 @@ namespace Welsavio
 			{
 				// This is a toggle. When every row is already checked it clears them all;
 				// otherwise it checks them all.
-				bool check = System.Convert.ToBoolean(guestListView.Items.Count == guestListView.CheckedItems.Count ? false : true);
+				bool check = guestListView.Items.Count != guestListView.CheckedItems.Count;
 
 				for (int i = 0; i < guestListView.Items.Count; i++)
 					guestListView.Items[i].Checked = check;
@@ -1392,11 +1392,10 @@ namespace Welsavio
 				{
 					// Populate Guests...
 					ListViewItem guestListViewItem = new ListViewItem(vmrunGUIXmlWrapper.GetGuestChildNodeInnerText(vmxPath, hostName, "name"));
-					guestListViewItem.Tag = vmxPath;
 					guestListViewItem.SubItems.Add(vmrunGUIXmlWrapper.GetGuestChildNodeInnerText(vmxPath, hostName, "description"));
 					guestListViewItem.SubItems.Add(hostName);
 					// Tag holds the vmx path, which the status updater and context menus use to
-					// identify the guest. It is set twice with the same value.
+					// identify the guest.
 					guestListViewItem.Tag = vmxPath;
 					guestListView.Items.Add(guestListViewItem);
 						
@@ -1404,7 +1403,7 @@ namespace Welsavio
 					ListViewItem managedGuestListViewItem = new ListViewItem(vmrunGUIXmlWrapper.GetGuestChildNodeInnerText(vmxPath, hostName, "name"));
 					managedGuestListViewItem.SubItems.Add(hostName);
 					managedGuestListViewItem.Tag = vmxPath;						
-					managedGuestListView.Items.Add(managedGuestListViewItem);;
+					managedGuestListView.Items.Add(managedGuestListViewItem);
 				}
             }
 
@@ -1787,7 +1786,7 @@ namespace Welsavio
 		private string ConvertToBatchPasswordVariable(string text)
 		{
 			string tempString = text;
-			tempString = tempString.Replace(System.Convert.ToChar(" "), System.Convert.ToChar("_"));
+			tempString = tempString.Replace(' ', '_');
 			tempString = String.Format("{0}_Password", tempString);
 			return tempString.ToUpper().Trim();
 		}

@@ -34,7 +34,7 @@ namespace Welsavio
 			if ( vmrunInfoXmlDoc.SelectNodes(string.Format("vmrun/supported_hosts/host[friendly_name=\"{0}\"]",
 			                                          hostFriendlyName)).Count > 0)
 			{
-				switch (vmrunInfoXmlDoc.SelectSingleNode(string.Format("vmrun/supported_hosts/host[friendly_name=\"{0}\"]/local",hostFriendlyName)).InnerText.ToString())
+				switch (vmrunInfoXmlDoc.SelectSingleNode(string.Format("vmrun/supported_hosts/host[friendly_name=\"{0}\"]/local",hostFriendlyName)).InnerText)
 				{
 					case "true":
 						return LocalFlag.True;
@@ -57,7 +57,7 @@ namespace Welsavio
 			if ( vmrunInfoXmlDoc.SelectNodes(string.Format("vmrun/supported_hosts/host[friendly_name=\"{0}\" and default_port]",
 			                                              hostFriendlyName)).Count > 0)
 			{
-				return vmrunInfoXmlDoc.SelectSingleNode(string.Format("vmrun/supported_hosts/host[friendly_name=\"{0}\"]/default_port",hostFriendlyName)).InnerText.ToString();
+				return vmrunInfoXmlDoc.SelectSingleNode(string.Format("vmrun/supported_hosts/host[friendly_name=\"{0}\"]/default_port",hostFriendlyName)).InnerText;
 			}
 			
 			return null;
@@ -69,7 +69,7 @@ namespace Welsavio
 			if ( vmrunInfoXmlDoc.SelectNodes(string.Format("vmrun/supported_hosts/host[friendly_name=\"{0}\" and connect_argument]",
 			                                              hostFriendlyName)).Count > 0)
 			{
-				return vmrunInfoXmlDoc.SelectSingleNode(string.Format("vmrun/supported_hosts/host[friendly_name=\"{0}\"]/connect_argument",hostFriendlyName)).InnerText.ToString();
+				return vmrunInfoXmlDoc.SelectSingleNode(string.Format("vmrun/supported_hosts/host[friendly_name=\"{0}\"]/connect_argument",hostFriendlyName)).InnerText;
 			}
 			
 			return null;
@@ -80,7 +80,7 @@ namespace Welsavio
 		{
 			if ( vmrunInfoXmlDoc.SelectNodes(string.Format("vmrun/supported_hosts/host[friendly_name=\"{0}\"]", hostFriendlyName)).Count > 0)
 			{
-				return vmrunInfoXmlDoc.SelectSingleNode(string.Format("vmrun/supported_hosts/host[friendly_name=\"{0}\"]/name",hostFriendlyName)).InnerText.ToString();
+				return vmrunInfoXmlDoc.SelectSingleNode(string.Format("vmrun/supported_hosts/host[friendly_name=\"{0}\"]/name",hostFriendlyName)).InnerText;
 			}
 			
 			return null;
@@ -91,7 +91,7 @@ namespace Welsavio
 		{
 			if ( vmrunInfoXmlDoc.SelectNodes(string.Format("vmrun/supported_hosts/host[name=\"{0}\"]", hostType)).Count > 0)
 			{
-				return vmrunInfoXmlDoc.SelectSingleNode(string.Format("vmrun/supported_hosts/host[name=\"{0}\"]/friendly_name", hostType)).InnerText.ToString();
+				return vmrunInfoXmlDoc.SelectSingleNode(string.Format("vmrun/supported_hosts/host[name=\"{0}\"]/friendly_name", hostType)).InnerText;
 			}
 			
 			return null;
@@ -154,7 +154,7 @@ namespace Welsavio
 		
 		public bool CommandHasParameters(string command)
 		{
-			return Convert.ToBoolean((vmrunInfoXmlDoc.SelectNodes(string.Format("vmrun/commands/category/command[name=\"{0}\"]/parameters/parameter", command)).Count > 0));
+			return vmrunInfoXmlDoc.SelectNodes(string.Format("vmrun/commands/category/command[name=\"{0}\"]/parameters/parameter", command)).Count > 0;
 		}
 		
 		
